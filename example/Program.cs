@@ -118,7 +118,7 @@ public static class Program
         Engine.Print($"  listener volume {AudioListener.volume:F2}");
         if (Scenes.mixer)
             Engine.Print("  mixer " + string.Join(", ", Scenes.mixer.snapshots.Select((s, i) => $"{s.name} {Scenes.mixer.weights[i]:F2}")));
-        var playing = Engine.Objects.SelectMany(o => o.GetComponentsInChildren<AudioSource>()).Where(s => s.isPlaying).Select(s => s.clip ? s.clip.name : s.name);
+        var playing = Engine.Objects.Where(o => o.transform.parent is null).SelectMany(o => o.GetComponentsInChildren<AudioSource>()).Where(s => s.isPlaying).Select(s => s.clip ? s.clip.name : s.name);
         Engine.Print("  playing: " + string.Join(", ", playing.Distinct()));
     }
 }

@@ -80,7 +80,7 @@ public class GameplayTests : Play
     public void RunningThroughCoinsScoresThemTheLabelCountsUpAndCoinsBob()
     {
         ToGameplay("Easy");
-        Score[] coins = GameObject.Find("Scores").GetComponentsInChildren<Score>();
+        Score[] coins = Coins;
         Do("tap 500 500", "run 2");
         Score[] taken = coins.Where(c => !c.detectionObject.activeSelf).ToArray();
         Assert.Equal(new[] { 19f, 20f, 21f, 22f, 23f, 24f, 25f }, taken.Select(c => c.transform.position.x).OrderBy(x => x));
@@ -97,7 +97,7 @@ public class GameplayTests : Play
     public void ACoinCountsOnceUntilItIsBroughtBack()
     {
         ToGameplay("Easy");
-        Score coin = GameObject.Find("Scores").GetComponentsInChildren<Score>()[0];
+        Score coin = Coins[0];
         Assert.False(coin.EnableCoin());
         Assert.True(coin.DisableCoin());
         Assert.False(coin.DisableCoin());
@@ -147,7 +147,7 @@ public class GameplayTests : Play
         Do("run 0.1");
         Assert.NotEqual(at.ToString(), At("Bonus").ToString());
         // Behind the runner on its lane it passes taken coins and brings one back, for a point
-        Score[] coins = GameObject.Find("Scores").GetComponentsInChildren<Score>();
+        Score[] coins = Coins;
         bonus.currentRoute = Runner.currentRoute;
         bonus.currentIndex = Runner.currentIndex;
         bonus.transform.position = At("Player") - new Vector3(3, 0, 0);
@@ -209,7 +209,7 @@ public class GameplayTests : Play
     public void PauseStopsEverythingUntilResumedAndEscapeOrQuitGoesToTheMenu()
     {
         ToGameplay("Easy");
-        Score coin = GameObject.Find("Scores").GetComponentsInChildren<Score>()[0];
+        Score coin = Coins[0];
         Do("tap 500 500", "run 1", "press Escape");
         Assert.Equal(GameplayState.PAUSE, Manager.gameplayState);
         Vector3 at = At("Player");

@@ -56,4 +56,5 @@ public abstract class Play : IDisposable
 
     protected static GameplayManager Manager => Find<GameplayManager>("GameplayManager");
     protected static PlayerMovement Runner => Find<PlayerMovement>("Player");
+    protected static Score[] Coins => GameObject.Find("Scores").GetComponentsInChildren<Score>();
 }
