@@ -280,12 +280,12 @@ public static class Scenes
         manager.quitWeights = new[] { 0f, 0f, 1f };
     }
 
-    // Three concentric square routes, their corners marked in blue 1 (outer) to 3 (inner) once
-    // made linear, and coins on every other pixel of them.
+    // Three concentric square routes, their corners marked in blue 1 (outer) to 3 (inner), and
+    // coins on every other pixel of them.
     static Texture2D Map()
     {
         var map = new Texture2D(45, 48);
-        byte[] blues = { 29, 22, 13 };
+        byte[] blues = { 3, 2, 1 };
         for (int r = 0; r < 3; r++)
         {
             for (int x = Left(r); x <= Right(r); x++)

@@ -71,6 +71,7 @@ public class EnemyLine : MonoBehaviour
 		triangleArray[22] = 0;
 		triangleArray[23] = 6;
 
+		if (lineMesh) Destroy(lineMesh);
 		lineMesh = new Mesh();
 		lineMesh.vertices = verticesArray;
 		lineMesh.triangles = triangleArray;

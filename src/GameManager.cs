@@ -21,14 +21,17 @@ public class GameManager : ScriptableObject {
         difficulty = Difficulty.EASY;
         bestTimes = new float[3];
         rightHanded = true;
+    }
 
+    // PlayerPrefs can't be used in the constructor, so the data loads once the instance is enabled
+    void OnEnable() {
         LoadData();
     }
 
     // Singleton
     public static GameManager Instance {
         get {
-            if (!instance) instance = new GameManager();
+            if (!instance) instance = ScriptableObject.CreateInstance<GameManager>();
             return instance;
         }
     }
@@ -144,7 +147,7 @@ public class GameManager : ScriptableObject {
                 // as 5 instead of 05.
                 if (FractionDecimals == 2) TimeCounter = string.Format("{0:00}:{1:00}:{2:00}", Minutes, Seconds, Fraction);
                 else TimeCounter = string.Format("{0:00}:{1:00}:{2:0}", Minutes, Seconds, Fraction);
-            } else TimeCounter = string.Format("{0:00}.{1:00}", Minutes, Seconds);
+            } else TimeCounter = string.Format("{0:00}:{1:00}", Minutes, Seconds);
         }
 
         return TimeCounter;

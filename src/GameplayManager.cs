@@ -13,8 +13,7 @@ public class GameplayManager : MonoBehaviour
 	[Header("Attributes")]
 	public GameplayState gameplayState;
 	/// <summary>
-	/// Amount the shown score moves toward the real score each frame; a value above 1 can overshoot
-	/// and make the label flicker around a score it never hits exactly.
+	/// Amount the shown score moves toward the real score each frame, stopping at the real score.
 	/// </summary>
 	[Range(1, 5)] public int displaySpeed;
 	public int totalScores;
@@ -287,12 +286,12 @@ public class GameplayManager : MonoBehaviour
 		//Check Display
 		if(displayScore < playerScore)
 		{
-			displayScore += displaySpeed;
+			displayScore = Mathf.Min(displayScore + displaySpeed, playerScore);
 			scoreLabel.text = displayScore.ToString() + " / " + totalScores.ToString();
 		}
 		else if(displayScore > playerScore)
 		{
-			displayScore -= displaySpeed;
+			displayScore = Mathf.Max(displayScore - displaySpeed, playerScore);
 			scoreLabel.text = displayScore.ToString() + " / " + totalScores.ToString();
 		}
 

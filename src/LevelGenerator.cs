@@ -95,7 +95,7 @@ public class LevelGenerator : MonoBehaviour
 				for(int m = 0; m < mapData.Length; m++)
 				{
 					//Get Color
-					routeColor = mapData[m].linear;
+					routeColor = mapData[m];
 
 					//Comparate
 					if(routeColor.r == 0 && routeColor.g == 0 && routeColor.b == c)

@@ -17,6 +17,7 @@ public class PlayerMovement : Movement
 	float deltaLenght;
 	Vector2 lastPos;
 	bool touchedRight;
+	int moveFinger, runFinger;
 	GameManager gameManager;
 
 
@@ -160,6 +161,7 @@ public class PlayerMovement : Movement
 				{
 					//Debug
 					Debug.Log("Movement");
+					moveFinger = touch.fingerId;
 
 					//Depeding of Route Dir
 					switch(currentIndex)
@@ -247,6 +249,7 @@ public class PlayerMovement : Movement
 
 					//Run
 					runInput = true;
+					runFinger = touch.fingerId;
 				}
 			}
 			//Ended
@@ -255,8 +258,8 @@ public class PlayerMovement : Movement
 				//Detect Last Side
 				if(touch.position.x > Screen.width / 2)
 				{
-					// The ending touch is sorted again by its final position; if it ends on the
-					// other half, the flags of its own side stay set.
+					// The ending touch is sorted again by its final position; a finger that last
+					// held the other half clears that half's flags too.
 					touchedRight = gameManager.RightHanded ? true : false;
 				}
 				else
@@ -265,7 +268,7 @@ public class PlayerMovement : Movement
 				}
 
 				//Detect Move
-				if(touchedRight)
+				if(touchedRight || touch.fingerId == moveFinger)
 				{
 					//Debug
 					Debug.Log("End Movement");
@@ -275,7 +278,7 @@ public class PlayerMovement : Movement
 					canMoveRight = false;
 				}
 				//Detect Run
-				else
+				if(!touchedRight || touch.fingerId == runFinger)
 				{
 					//Debug
 					Debug.Log("End Run");

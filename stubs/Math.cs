@@ -110,10 +110,6 @@ namespace UnityEngine
         public static Color white => new Color(1, 1, 1, 1);
         public static Color black => new Color(0, 0, 0, 1);
 
-        // sRGB to linear, alpha kept.
-        public Color linear => new Color(ToLinear(r), ToLinear(g), ToLinear(b), a);
-        static float ToLinear(float c) => c <= 0.04045f ? c / 12.92f : MathF.Pow((c + 0.055f) / 1.055f, 2.4f);
-
         // Equal when the difference is tiny, as for the engine's colours.
         public static bool operator ==(Color p, Color q)
         {
@@ -143,6 +139,8 @@ namespace UnityEngine
     {
         public static float Abs(float f) => Math.Abs(f);
         public static float Round(float f) => MathF.Round(f);
+        public static int Min(int a, int b) => Math.Min(a, b);
+        public static int Max(int a, int b) => Math.Max(a, b);
         public static float Clamp01(float t) => t < 0 ? 0 : t > 1 ? 1 : t;
         public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
         public static float MoveTowards(float current, float target, float maxDelta) =>

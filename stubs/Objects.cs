@@ -41,7 +41,21 @@ namespace UnityEngine
 
     public class ScriptableObject : Object
     {
-        public static T CreateInstance<T>() where T : ScriptableObject, new() => new T();
+        internal static bool constructing;
+
+        // Made with new, it has no engine side and tests false.
+        public ScriptableObject() { destroyed = !constructing; }
+
+        // The engine builds it, then sends OnEnable; PlayerPrefs refuses calls from its constructor.
+        public static T CreateInstance<T>() where T : ScriptableObject, new()
+        {
+            constructing = true;
+            T made;
+            try { made = new T(); }
+            finally { constructing = false; }
+            Engine.Send(made, "OnEnable");
+            return made;
+        }
     }
 
     [AttributeUsage(AttributeTargets.Field)]

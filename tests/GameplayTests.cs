@@ -69,6 +69,11 @@ public class GameplayTests : Play
         x = At("Player").x;
         Do("run 1");
         Assert.InRange(At("Player").x - x, 2.7f, 3.3f);
+        // A run touch that slides onto the move half and lifts there stops the run.
+        Do($"swipe {run} 500 {(move - run) / 10} 0 10");
+        x = At("Player").x;
+        Do("run 1");
+        Assert.InRange(At("Player").x - x, 2.7f, 3.3f);
         while (Runner.currentIndex == 1) Do("run 0.5");
         Do("run 1", $"swipe {move} 500 0 -20 10");
         Assert.Equal(1, Runner.currentRoute);

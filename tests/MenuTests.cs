@@ -121,7 +121,7 @@ public class MenuTests : Play
     [InlineData(75.995f, true, 2f, false, "01:15:00")]
     [InlineData(3700f, true, 2f, false, "01:40:00")]
     [InlineData(660f, true, 2f, true, "09:00:00")]
-    [InlineData(75.256f, false, 2f, false, "01.15")]
+    [InlineData(75.256f, false, 2f, false, "01:15")]
     public void FormatTimeRules(float seconds, bool fraction, float decimals, bool capMinutes, string shown)
     {
         Assert.Equal(shown, GameManager.Instance.FormatTime(seconds, fraction, decimals, capMinutes));
