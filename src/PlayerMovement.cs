@@ -149,11 +149,11 @@ public class PlayerMovement : Movement
 				{
 					// Touches on the right half count as the move side for right-handed players
 					// and as the run side otherwise.
-					touchedRight = gameManager.RightHanded ? true : false;
+					touchedRight = gameManager.RightHanded;
 				}
 				else
 				{
-					touchedRight = gameManager.RightHanded ? false : true;
+					touchedRight = !gameManager.RightHanded;
 				}
 
 				//Detect Move
@@ -260,11 +260,11 @@ public class PlayerMovement : Movement
 				{
 					// The ending touch is sorted again by its final position; a finger that last
 					// held the other half clears that half's flags too.
-					touchedRight = gameManager.RightHanded ? true : false;
+					touchedRight = gameManager.RightHanded;
 				}
 				else
 				{
-					touchedRight = gameManager.RightHanded ? false : true;
+					touchedRight = !gameManager.RightHanded;
 				}
 
 				//Detect Move
