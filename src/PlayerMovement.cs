@@ -16,7 +16,7 @@ public class PlayerMovement : Movement
 	Vector2 delta;
 	float deltaLenght;
 	Vector2 lastPos;
-	bool touchedRight;
+	bool touchedMoveSide;
 	int moveFinger, runFinger;
 	GameManager gameManager;
 
@@ -28,7 +28,7 @@ public class PlayerMovement : Movement
 
 		//Start
 		canChange = true;
-		touchedRight = false;
+		touchedMoveSide = false;
 		gameManager = GameManager.Instance;
 	}
 
@@ -149,15 +149,15 @@ public class PlayerMovement : Movement
 				{
 					// Touches on the right half count as the move side for right-handed players
 					// and as the run side otherwise.
-					touchedRight = gameManager.RightHanded;
+					touchedMoveSide = gameManager.RightHanded;
 				}
 				else
 				{
-					touchedRight = !gameManager.RightHanded;
+					touchedMoveSide = !gameManager.RightHanded;
 				}
 
 				//Detect Move
-				if(touchedRight)
+				if(touchedMoveSide)
 				{
 					//Debug
 					Debug.Log("Movement");
@@ -260,15 +260,15 @@ public class PlayerMovement : Movement
 				{
 					// The ending touch is sorted again by its final position; a finger that last
 					// held the other half clears that half's flags too.
-					touchedRight = gameManager.RightHanded;
+					touchedMoveSide = gameManager.RightHanded;
 				}
 				else
 				{
-					touchedRight = !gameManager.RightHanded;
+					touchedMoveSide = !gameManager.RightHanded;
 				}
 
 				//Detect Move
-				if(touchedRight || touch.fingerId == moveFinger)
+				if(touchedMoveSide || touch.fingerId == moveFinger)
 				{
 					//Debug
 					Debug.Log("End Movement");
@@ -278,7 +278,7 @@ public class PlayerMovement : Movement
 					canMoveRight = false;
 				}
 				//Detect Run
-				if(!touchedRight || touch.fingerId == runFinger)
+				if(!touchedMoveSide || touch.fingerId == runFinger)
 				{
 					//Debug
 					Debug.Log("End Run");
