@@ -99,7 +99,7 @@ public class LightColorUI : MonoBehaviour {
         for (int i = 0; i < images.Length; i++) {
             // Channels are shown inverted, so a blue of 200 displays as 55. The 0 to 255 ranges
             // keep the byte casts in range.
-            images[i].color = new Color32(finalColor.r, finalColor.g, finalColor.b, finalColor.a);
+            images[i].color = finalColor;
         }
     }
 } // end of class
