@@ -89,10 +89,10 @@ public class GameplayManager : MonoBehaviour
 		gameManager = GameManager.Instance;
 
 		//Display Correct Level
-		switch(gameManager.gameDifficulty)
+		switch((Difficulty)gameManager.gameDifficulty)
 		{
 			//Easy Level
-			case (0):
+			case (Difficulty.EASY):
 				for(int l = 0; l < easyObjects.Length; l++)
 				{
 					easyObjects[l].SetActive(true);
@@ -121,7 +121,7 @@ public class GameplayManager : MonoBehaviour
 			break;
 
 			//Normal Level
-			case (1):
+			case (Difficulty.NORMAL):
 				for(int l = 0; l < easyObjects.Length; l++)
 				{
 					easyObjects[l].SetActive(false);
@@ -143,7 +143,7 @@ public class GameplayManager : MonoBehaviour
 			break;
 
 			//Hard Level
-			case (2):
+			case (Difficulty.HARD):
 				for(int l = 0; l < easyObjects.Length; l++)
 				{
 					easyObjects[l].SetActive(false);
